@@ -110,11 +110,10 @@ namespace Library {
 								} finally {
 									RR.Close();
 								}
-								string sName=(string)aList[I];
-								// Drops the last character of the table name before storing it;
-								// for a sheet named "Data", the provider's table name "Data$"
-								// yields the key "Data".
-								sName=sName.Substring(0,sName.Length-1);
+								string sName=((string)aList[I]).Trim('\'');
+								// The provider names sheet "Data" as "Data$", or "'My Data$'"
+								// when quoted; a named range has no "$".
+								if (sName.EndsWith("$")) sName=sName.Substring(0,sName.Length-1);
 								P[Packet.NameNormal(sName)]=PRows;
 							}
 						}

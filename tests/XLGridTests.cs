@@ -19,7 +19,7 @@ namespace Library.Tests {
 		[Fact]
 		public void LoadWorkbookReturnsMarkedColumnsAndRows() {
 			HSSFWorkbook W=new HSSFWorkbook();
-			ISheet S=W.CreateSheet("Prices");
+			ISheet S=W.CreateSheet("Price list");
 			Row(S,0,"{Item}","Note","{ Price }");
 			Row(S,1,"Tea","hot").CreateCell(2).SetCellValue(1.5);
 			Row(S,2);
@@ -33,7 +33,7 @@ namespace Library.Tests {
 				using(FileStream fs=File.Create(fname)) W.Write(fs);
 				Packet P=XLGrid.LoadWorkbook(fname);
 				Assert.Null(P["Notes"]);
-				Packet PRows=(Packet)P["Prices"];
+				Packet PRows=(Packet)P["Price list"];
 				Assert.Equal("Item",PRows["Name",0]);
 				Assert.Equal("Price",PRows["Name",1]);
 				Assert.Null(PRows["Name",2]);

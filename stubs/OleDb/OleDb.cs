@@ -51,12 +51,12 @@ namespace System.Data.OleDb {
 			hSheets=null;
 		}
 
-		// One row a worksheet: its name followed by "$", of type "TABLE".
+		// One row a worksheet: its name followed by "$", quoted if it has a space, of type "TABLE".
 		public DataTable GetOleDbSchemaTable(Guid gSchema, object[] aRestrictions) {
 			DataTable T=new DataTable();
 			T.Columns.Add("TABLE_NAME");
 			T.Columns.Add("TABLE_TYPE");
-			foreach(string sName in hSheets.Keys) T.Rows.Add(sName+"$","TABLE");
+			foreach(string sName in hSheets.Keys) T.Rows.Add(sName.Contains(" ") ? "'"+sName+"$'" : sName+"$","TABLE");
 			return T;
 		}
 	}
@@ -66,7 +66,7 @@ namespace System.Data.OleDb {
 
 		// XLGrid's SQL is "SELECT * FROM `Sheet$`": it reads that sheet.
 		public OleDbCommand(string sSQL, OleDbConnection dbCon) {
-			string sTable=sSQL.Split('`')[1];
+			string sTable=sSQL.Split('`')[1].Trim('\'');
 			aRows=(ArrayList)dbCon.hSheets[sTable.Substring(0,sTable.Length-1)];
 		}
 
