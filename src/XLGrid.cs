@@ -52,7 +52,7 @@ namespace Library {
 					dbCon.Open();
 					try {
 						for(int iTable=aList.Count, I=0;I<iTable;I++) {
-							string sSQL = "SELECT * FROM `"+((string)aList[I])+"`";
+							string sSQL = "SELECT * FROM `"+aList[I]+"`";
 							OleDbCommand dbCmd = new OleDbCommand(sSQL,dbCon);
 							OleDbDataAdapter dbAdap = new OleDbDataAdapter(dbCmd);
 							DataTable dbSchema = new DataTable((string)aList[I]);
