@@ -51,7 +51,7 @@ namespace Library {
 					OleDbConnection dbCon = new OleDbConnection(strConn);
 					dbCon.Open();
 					try {
-						for(int iTable=aList.Count, I=0;I<iTable;I++) {
+						for(int iTables=aList.Count, I=0;I<iTables;I++) {
 							string sSQL = "SELECT * FROM `"+aList[I]+"`";
 							OleDbCommand dbCmd = new OleDbCommand(sSQL,dbCon);
 							OleDbDataAdapter dbAdap = new OleDbDataAdapter(dbCmd);
